@@ -676,22 +676,29 @@ namespace ftpserv
                         }
                         else if (cmd == "RNFR")
                         {
-                            string finalfile = null;
+                            try
+                            {
+                                string finalfile = null;
 
-                            if (arg.StartsWith("/"))
-                            {
-                                finalfile = getPhysicalDirectory(arg);
-                            }
-                            else
-                            {
-                                finalfile = getPhysicalDirectory(currentDirectory + arg);
-                            }
+                                if (arg.StartsWith("/"))
+                                {
+                                    finalfile = getPhysicalDirectory(arg);
+                                }
+                                else
+                                {
+                                    finalfile = getPhysicalDirectory(currentDirectory + arg);
+                                }
 
-                            if (File.Exists(finalfile) || Directory.Exists(finalfile))
-                            {
-                                sendResponse(ns, 350, "Requested file action pending further information");
+                                if (File.Exists(finalfile) || Directory.Exists(finalfile))
+                                {
+                                    sendResponse(ns, 350, "Requested file action pending further information");
+                                }
+                                else
+                                {
+                                    sendResponse(ns, 550, "Requested file action not taken. File not found.");
+                                }
                             }
-                            else
+                            catch (Exception)
                             {
                                 sendResponse(ns, 550, "Requested file action not taken. File not found.");
                             }
