@@ -65,8 +65,7 @@ public class FtpServerTests : IDisposable
             Assert.False(File.Exists(dir + "/renamed.bin"));
             Assert.StartsWith("221", ftp.send("QUIT"));
         }
-        lock (log)
-            Assert.Contains("-1\tFTP\tUser logged in as \"admin\"\t\t127.0.0.1", log);
+        FormHelper.pumpUntil(() => { lock (log) return log.Contains("-1\tFTP\tUser logged in as \"admin\"\t\t127.0.0.1"); });
     }
 
     [Fact]

@@ -32,14 +32,15 @@ public class HttpServerTests
         Users.setPassword("admin", "secret");
         HttpServer server = new HttpServer();
         List<String> log = new List<String>();
-        server.logChanged += s => log.Add(s);
+        server.logChanged += s => { lock (log) log.Add(s); };
+        Func<int, String> logLine = i => { FormHelper.pumpUntil(() => { lock (log) return log.Count > i; }); return log[i]; };
         server.Start();
         try
         {
             String page = request("GET", "/", null, null);
             Assert.StartsWith("HTTP/1.0 200", page);
             Assert.Contains("action=\"/login\"", page);
-            Assert.Equal("200\tGET\t/\t\t127.0.0.1", log[0]);
+            Assert.Equal("200\tGET\t/\t\t127.0.0.1", logLine(0));
 
             page = request("POST", "/login", null, "user=admin&password=wrong");
             Assert.DoesNotContain("Set-Cookie", page);
@@ -52,10 +53,10 @@ public class HttpServerTests
 
             page = request("GET", "/", sid, null);
             Assert.Contains("ftp://session:", page);
-            Assert.Equal("200\tGET\t/\tadmin\t127.0.0.1", log[3]);
+            Assert.Equal("200\tGET\t/\tadmin\t127.0.0.1", logLine(3));
 
             Assert.StartsWith("HTTP/1.0 404", request("GET", "/missing.html", sid, null));
-            Assert.Equal("404\tGET\t/missing.html\tadmin\t127.0.0.1", log[4]);
+            Assert.Equal("404\tGET\t/missing.html\tadmin\t127.0.0.1", logLine(4));
             // no path leaves res/www
             Assert.StartsWith("HTTP/1.0 404", request("GET", "/../lang/en.txt", sid, null));
 

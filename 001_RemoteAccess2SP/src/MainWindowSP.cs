@@ -504,15 +504,15 @@ namespace RemoteAccess2SP
         private void refreshUI()
         {
             // Icons are loaded from the directory of the executing assembly.
-            string p=System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+            string p=Util.AppPath.getAppPath();
 
             if (IsRunning)
             {
-                pbIcon.Image = new Bitmap(p + "\\icon.png");
+                pbIcon.Image = new Bitmap(p + "/icon.png");
             }
             else
             {
-                pbIcon.Image = new Bitmap(p + "\\icondisabled.png");
+                pbIcon.Image = new Bitmap(p + "/icondisabled.png");
             }
             lbStatus.Text = RemoteAccess2.AppInstance.serviceStatus;
         }

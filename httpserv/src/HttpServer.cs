@@ -194,8 +194,8 @@ namespace httpserv
                 }
                 catch (Exception) { }
             }
-            WriteLog(code, method, url, user, ip);
             tc.Close();
+            WriteLog(code, method, url, user, ip);
         }
     }
 }

@@ -26,6 +26,8 @@ namespace Util
         // minutes without a request before the server disables itself
         public static int sleepTimeout = 10;
         public static DateTime lastUpdateDate = DateTime.MinValue;
+        // document with the number of the latest version
+        public static String updateUrl = "http://www.author-site.example/WifiRemoteAccess/version.txt";
 
         private static String getFile()
         {
