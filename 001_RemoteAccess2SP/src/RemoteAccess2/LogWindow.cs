@@ -43,6 +43,7 @@ namespace RemoteAccess2
             this.lbLog.Columns.Add("IP", 100);
             this.lbLog.Dock = System.Windows.Forms.DockStyle.Fill;
             this.lbLog.FullRowSelect = true;
+            this.lbLog.MultiSelect = false;
             this.lbLog.Name = "lbLog";
             this.lbLog.View = System.Windows.Forms.View.Details;
             // 
