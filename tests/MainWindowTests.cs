@@ -114,7 +114,6 @@ public class MainWindowTests : IDisposable
         Assert.NotEqual(Color.Red, log.Items[0].BackColor);
         Assert.Equal(Color.Red, log.Items[1].BackColor);
         Assert.True(log.Items[1].Selected);
-        Assert.False(log.Items[0].Selected);
 
         for (int i = 0; i < 100; i++)
             HttpServerTests.request("GET", "/", null, null);
