@@ -11,7 +11,7 @@ using Util;
 using Xunit;
 using static FormHelper;
 
-public class MainWindowTests : IDisposable
+public partial class MainWindowTests : IDisposable
 {
     private MainWindowSP window;
 
@@ -21,7 +21,11 @@ public class MainWindowTests : IDisposable
         Users.setPassword("admin", "secret");
         Settings.autoStart = false;
         Settings.preventSleep = true;
+        Settings.autoAcceptAll = false;
+        Settings.autoAcceptWifi = true;
+        Settings.autoRejectOthers = false;
         Settings.lastUpdateDate = DateTime.Now;
+        Settings.updateUrl = new Uri(Path.GetFullPath(AppPath.getAppPath() + "/../../../../stubs/update/version.txt")).AbsoluteUri;
         Settings.saveSettings();
     }
 
@@ -160,30 +164,11 @@ public class MainWindowTests : IDisposable
     [Fact]
     public void MenusOpenBrowserAndWifiSettingsAndExit()
     {
-        String dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        Directory.CreateDirectory(dir);
-        foreach (String program in new String[] { "iexplore.exe", "ctlpnl.exe" })
-        {
-            File.WriteAllText(dir + "/" + program, "#!/bin/sh\necho \"$*\" >> " + dir + "/opened\n");
-            Process.Start("chmod", "+x " + dir + "/" + program).WaitForExit();
-        }
-        String path = Environment.GetEnvironmentVariable("PATH");
-        Environment.SetEnvironmentVariable("PATH", dir + ":" + path);
-        try
-        {
-            start();
-            click(window, "mnuEnableDisable");
-            click(window, "mnuPreviewIE");
-            click(window, "mnuConfigWIFI");
-            pumpUntil(() => File.Exists(dir + "/opened") && File.ReadAllLines(dir + "/opened").Length == 2);
-            Assert.Contains("http://127.0.0.1:80/", File.ReadAllLines(dir + "/opened"));
-            Assert.Contains("cplmain.cpl,17", File.ReadAllLines(dir + "/opened"));
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("PATH", path);
-            Directory.Delete(dir, true);
-        }
+        start();
+        click(window, "mnuEnableDisable");
+        String[] opened = recordLaunches(() => { click(window, "mnuPreviewIE"); click(window, "mnuConfigWIFI"); }, 2);
+        Assert.Contains("http://127.0.0.1:80/", opened);
+        Assert.Contains("cplmain.cpl,17", opened);
         click(window, "mnuEnableDisable");
         click(window, "mnuExit");
         pumpUntil(() => !window.Visible);
