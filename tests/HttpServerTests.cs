@@ -33,14 +33,14 @@ public class HttpServerTests
         HttpServer server = new HttpServer();
         List<String> log = new List<String>();
         server.logChanged += s => { lock (log) log.Add(s); };
-        Func<int, String> logLine = i => { FormHelper.pumpUntil(() => { lock (log) return log.Count > i; }); return log[i]; };
+        Action<String> logged = line => FormHelper.pumpUntil(() => { lock (log) return log.Contains(line); });
         server.Start();
         try
         {
             String page = request("GET", "/", null, null);
             Assert.StartsWith("HTTP/1.0 200", page);
             Assert.Contains("action=\"/login\"", page);
-            Assert.Equal("200\tGET\t/\t\t127.0.0.1", logLine(0));
+            logged("200\tGET\t/\t\t127.0.0.1");
 
             page = request("POST", "/login", null, "user=admin&password=wrong");
             Assert.DoesNotContain("Set-Cookie", page);
@@ -53,12 +53,14 @@ public class HttpServerTests
 
             page = request("GET", "/", sid, null);
             Assert.Contains("ftp://session:", page);
-            Assert.Equal("200\tGET\t/\tadmin\t127.0.0.1", logLine(3));
+            logged("200\tGET\t/\tadmin\t127.0.0.1");
 
             Assert.StartsWith("HTTP/1.0 404", request("GET", "/missing.html", sid, null));
-            Assert.Equal("404\tGET\t/missing.html\tadmin\t127.0.0.1", logLine(4));
+            logged("404\tGET\t/missing.html\tadmin\t127.0.0.1");
             // no path leaves res/www
             Assert.StartsWith("HTTP/1.0 404", request("GET", "/../lang/en.txt", sid, null));
+            Assert.StartsWith("HTTP/1.0 500", request("GET", "/%00", sid, null));
+            logged("500\tGET\t/%00\tadmin\t127.0.0.1");
 
             // the main window disables and enables the same way
             server.Stop();

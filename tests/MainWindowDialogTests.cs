@@ -31,11 +31,10 @@ public partial class MainWindowTests
         whenOpen<UpdateWindow>(u => { update = get<Label>(u, "lbInfo").Text; click(u, "mnuOK"); });
         start();
         pumpUntil(() => File.Exists(AppPath.getAppPath() + "/res/users.xml"));
-        // Mono re-activates a window only when the user comes back to it, not when its dialog closes:
-        // switch to another window and back
-        Form other = new Form();
-        other.Activated += (s, e) => { other.Close(); window.Activate(); };
-        other.Show();
+        // Mono activates a window again only when the user comes back to it, not when its dialog
+        // closes: here the next activation is the next start
+        window.Close();
+        start();
         pumpUntil(() => update != null);
         Assert.True(keptOpen);
         Assert.Equal("Version 1.8 is available: download it from the web site.", update);

@@ -40,7 +40,8 @@ public partial class MainWindowTests : IDisposable
     {
         if (AppInstance.isRunning)
             click(window, "mnuEnableDisable");
-        window.Close();
+        if (window != null)
+            window.Close();
         Settings.autoStart = false;
         Settings.saveSettings();
     }
@@ -110,8 +111,9 @@ public partial class MainWindowTests : IDisposable
         click(window, "mnuEnableDisable");
         String page = HttpServerTests.request("POST", "/login", null, "user=admin&password=secret");
         String sid = page.Substring(page.IndexOf("SID=") + 4, 32);
-        HttpServerTests.request("GET", "/missing.html", sid, null);
         ListView log = get<LogWindow>(window, "logWnd").lbLog;
+        pumpUntil(() => log.Items.Count == 1);
+        HttpServerTests.request("GET", "/missing.html", sid, null);
         pumpUntil(() => log.Items.Count == 2);
         Assert.Equal("302", log.Items[0].SubItems[0].Text);
         Assert.Equal("admin", log.Items[0].SubItems[3].Text);
@@ -127,6 +129,21 @@ public partial class MainWindowTests : IDisposable
         whenOpen<LogWindow>(w => { shown = w.lbLog.Items.Count; click(w, "mnuOK"); });
         click(window, "mnuViewLogs");
         Assert.Equal(101, shown);
+    }
+
+    [Fact]
+    public void IpAuthorisationFollowsTheSettings()
+    {
+        IpUtils.WIFI_IP = "192.168.5.20";
+        Settings.autoRejectOthers = true;
+        Assert.True(AppInstance.server_IpAuth("127.0.0.1"));
+        Assert.True(AppInstance.server_IpAuth("192.168.5.77"));
+        Assert.False(AppInstance.server_IpAuth("192.168.6.77"));
+        Settings.autoAcceptWifi = false;
+        Assert.False(AppInstance.server_IpAuth("192.168.5.77"));
+        Settings.autoAcceptAll = true;
+        Assert.True(AppInstance.server_IpAuth("10.1.2.3"));
+        IpUtils.WIFI_IP = null;
     }
 
     [Fact]
