@@ -10,7 +10,6 @@ public class FtpClient : IDisposable
 {
     private TcpClient control = new TcpClient("127.0.0.1", 21);
     private StreamReader reader;
-    private TcpClient data;
 
     public FtpClient()
     {
@@ -50,7 +49,7 @@ public class FtpClient : IDisposable
     public String transfer(String command, byte[] upload, out byte[] received, String restart = null)
     {
         String[] numbers = send("PASV").Split('(', ')')[1].Split(',');
-        data = new TcpClient("127.0.0.1", int.Parse(numbers[4]) * 256 + int.Parse(numbers[5]));
+        TcpClient data = new TcpClient("127.0.0.1", int.Parse(numbers[4]) * 256 + int.Parse(numbers[5]));
         if (restart != null)
             send(restart);
         String reply = send(command);
