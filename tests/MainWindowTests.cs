@@ -155,7 +155,14 @@ public partial class MainWindowTests : IDisposable
         pumpUntil(() => get<System.Threading.Thread>(window, "powerMgmt") != null);
         System.Threading.Thread.Sleep(500);
         AppInstance.LastAccess = DateTime.Now.AddMinutes(-Settings.sleepTimeout - 1);
+        // this thread is busy past the next check, then takes the window's lock as a click's disable() does:
+        // the timeout must not hold that lock while it waits for this thread
+        System.Threading.Thread.Sleep(5500);
+        Boolean lockFree = System.Threading.Monitor.TryEnter(window, 1000);
+        if (lockFree)
+            System.Threading.Monitor.Exit(window);
         pumpUntil(() => get<Label>(window, "lbStatus").Text == "WIFI Remote Access is disabled", 8000);
+        Assert.True(lockFree);
         Assert.Equal("Enable", get<MenuItem>(window, "mnuEnableDisable").Text);
         Assert.False(answers(80));
     }

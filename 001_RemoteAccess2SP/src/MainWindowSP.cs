@@ -365,7 +365,9 @@ namespace RemoteAccess2SP
                         if (RemoteAccess2.AppInstance.LastAccess.AddMinutes(Util.Settings.sleepTimeout) < DateTime.Now)
                         {
                             // disattiva il ws
-                            disable();
+                            // It runs on the UI thread without being waited for: this thread holds the
+                            // lock, which the UI thread may be waiting for.
+                            this.BeginInvoke((noParamDlg)disable);
                         }
                         else
                         {
@@ -492,8 +494,7 @@ namespace RemoteAccess2SP
                     RemoteAccess2.AppInstance.serviceStatus = httpserv.Languages.getText("isdisabled");
                 }
 
-                // The setter can run on the power management thread through disable(), so UI
-                // updates are marshalled to the thread that owns the controls.
+                // UI updates are marshalled to the thread that owns the controls.
                 this.Invoke((noParamDlg)delegate()
                 {
                     refreshUI();
@@ -505,6 +506,7 @@ namespace RemoteAccess2SP
         {
             // Icons are loaded from the directory of the executing assembly.
             string p=Util.AppPath.getAppPath();
+            Image oldImage = pbIcon.Image;
 
             if (IsRunning)
             {
@@ -514,6 +516,7 @@ namespace RemoteAccess2SP
             {
                 pbIcon.Image = new Bitmap(p + "/icondisabled.png");
             }
+            if (oldImage != null) oldImage.Dispose();
             lbStatus.Text = RemoteAccess2.AppInstance.serviceStatus;
         }
 
