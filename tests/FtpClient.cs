@@ -48,8 +48,7 @@ public class FtpClient : IDisposable
     /// </summary>
     public String transfer(String command, byte[] upload, out byte[] received, String restart = null)
     {
-        String[] numbers = send("PASV").Split('(', ')')[1].Split(',');
-        TcpClient data = new TcpClient("127.0.0.1", int.Parse(numbers[4]) * 256 + int.Parse(numbers[5]));
+        TcpClient data = openData();
         if (restart != null)
             send(restart);
         String reply = send(command);
@@ -61,6 +60,28 @@ public class FtpClient : IDisposable
         data.Close();
         received = copy.ToArray();
         return reply.StartsWith("150") ? read() : reply;
+    }
+
+    /// <summary>
+    /// PASV and the command; the data connection is reset after sending upload (or after the first bytes of a download); returns the final reply
+    /// </summary>
+    public String interrupt(String command, byte[] upload)
+    {
+        TcpClient data = openData();
+        send(command);
+        if (upload != null)
+            data.GetStream().Write(upload, 0, upload.Length);
+        else
+            data.GetStream().Read(new byte[1024], 0, 1024);
+        data.Client.LingerState = new LingerOption(true, 0);
+        data.Client.Close();
+        return read();
+    }
+
+    private TcpClient openData()
+    {
+        String[] numbers = send("PASV").Split('(', ')')[1].Split(',');
+        return new TcpClient("127.0.0.1", int.Parse(numbers[4]) * 256 + int.Parse(numbers[5]));
     }
 
     public void Dispose()

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using ftpserv;
 using httpserv;
@@ -61,6 +63,9 @@ public class FtpServerTests : IDisposable
             Assert.StartsWith("350", ftp.send("RNFR up.bin"));
             Assert.StartsWith("250", ftp.send("RNTO renamed.bin"));
             Assert.True(File.Exists(dir + "/renamed.bin"));
+            Assert.StartsWith("350", ftp.send("RNFR folder"));
+            Assert.StartsWith("250", ftp.send("RNTO moved"));
+            Assert.True(Directory.Exists(dir + "/moved"));
             Assert.StartsWith("250", ftp.send("DELE renamed.bin"));
             Assert.False(File.Exists(dir + "/renamed.bin"));
             Assert.StartsWith("221", ftp.send("QUIT"));
@@ -93,7 +98,42 @@ public class FtpServerTests : IDisposable
             Assert.StartsWith("550", ftp.send("RNFR " + dir + "/missing"));
             byte[] received;
             Assert.StartsWith("550", ftp.transfer("RETR " + dir + "/missing", null, out received));
+            // a rejected file name, or no PASV before it, fails the upload alone
+            Assert.StartsWith("550", ftp.transfer("STOR " + dir + "/bad*name", new byte[1], out received));
+            Assert.StartsWith("550", ftp.send("STOR " + dir + "/new.txt"));
             Assert.StartsWith("221", ftp.send("QUIT"));
         }
+    }
+
+    [Fact]
+    public void InterruptedTransfersReleaseTheirFiles()
+    {
+        using (FileStream big = File.Create(dir + "/big.bin"))
+            big.SetLength(64 << 20);
+        using (FtpClient ftp = new FtpClient())
+        {
+            Assert.StartsWith("230", ftp.login("admin", "secret"));
+            Assert.StartsWith("200", ftp.send("CWD " + dir));
+            Assert.StartsWith("550", ftp.interrupt("RETR big.bin", null));
+            File.Open(dir + "/big.bin", FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
+            Assert.StartsWith("550", ftp.interrupt("STOR up.bin", new byte[1000]));
+            File.Open(dir + "/up.bin", FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
+        }
+    }
+
+    [Fact]
+    public void BusyPortIsListenedOnAtTheNextRefresh()
+    {
+        ftpServer.Stop();
+        TcpListener busy = new TcpListener(IPAddress.Loopback, 21);
+        busy.Start();
+        ftpServer.Start();
+        System.Threading.Thread.Sleep(300);
+        busy.Stop();
+        // as a network change does
+        ftpServer.refreshListeningIP();
+        System.Threading.Thread.Sleep(300);
+        using (FtpClient ftp = new FtpClient())
+            Assert.StartsWith("230", ftp.login("admin", "secret"));
     }
 }

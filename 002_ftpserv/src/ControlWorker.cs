@@ -346,6 +346,7 @@ namespace ftpserv
 						}	
 						else if (cmd == "PASV") // Passive server socket connection
 						{
+							if (pasvWorker != null) pasvWorker.end();
 							pasvWorker = new ftpserv.PasvWorker(ftpServerWorker.serverIP);
 							int portNb = pasvWorker.Port;
 							string ip = ftpServerWorker.serverIP;
@@ -404,11 +405,12 @@ namespace ftpserv
                                 sendResponse(ns, 550, "Access is denied");
                             }
 
-                            pasvWorker.end();
+                            if (pasvWorker != null) pasvWorker.end();
                             pasvWorker = null;
 						}
 						else if (cmd == "RETR") // Retrieve a file through data connection
 						{
+                            Stream fs = null;
                             try
                             {
                                 pasvWorker.t.Join((int)4000);
@@ -433,7 +435,7 @@ namespace ftpserv
                                 writeLog("RETRIEVE " + finalfile);
 
                                 FileInfo fi = new FileInfo(finalfile);
-                                Stream fs = fi.OpenRead();
+                                fs = fi.OpenRead();
                                 fs.Position = newpos;
 
                                 sendResponse(ns, 150, "Opening data connection");
@@ -453,19 +455,22 @@ namespace ftpserv
                             }
                             catch (Exception)
                             {
+                                if (fs != null) fs.Close();
                                 sendResponse(ns, 550, "Access is denied");
                             }
 							
-							pasvWorker.end();
+							if (pasvWorker != null) pasvWorker.end();
 							pasvWorker = null;
 						}
 						else if (cmd == "STOR") // Send a file through data connection
 						{
+                            Stream fs = null;
+                            try
+                            {
                             pasvWorker.t.Join((int)4000);
 
 							sendResponse(ns,150, "Opening data connection");
 
-                            Stream fs = null;
                             string finalfile = null;
 
                             if (arg.StartsWith("/"))
@@ -506,7 +511,13 @@ namespace ftpserv
 								fs.Close();
 							
 							sendResponse(ns,226,"Transfer complete");
-							pasvWorker.end();
+                            }
+                            catch (Exception)
+                            {
+                                if (fs != null) fs.Close();
+                                sendResponse(ns, 550, "Access is denied");
+                            }
+							if (pasvWorker != null) pasvWorker.end();
 							pasvWorker = null;
 						}
 						else if (cmd == "SIZE")
@@ -734,7 +745,10 @@ namespace ftpserv
                                     
                                     writeLog("RENAME " + rnfrFinalfile + " TO " + rntoFinalfile);
 
-                                    fi.MoveTo(rntoFinalfile);
+                                    if (Directory.Exists(rnfrFinalfile))
+                                        Directory.Move(rnfrFinalfile, rntoFinalfile);
+                                    else
+                                        fi.MoveTo(rntoFinalfile);
                                     sendResponse(ns, 250, "Requested file action okay");
                                 }
                                 catch (Exception)

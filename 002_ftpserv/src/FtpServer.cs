@@ -53,7 +53,7 @@ namespace ftpserv
                         bool mustCreateFtpServerWorker = true;
                         for (int j = 0; j < ftpServerWorkers.Count; j++)
                         {
-                            if (ftpServerWorkers[j].serverIP == ipHostEntry.AddressList[i].ToString())
+                            if (ftpServerWorkers[j].serverIP == ipHostEntry.AddressList[i].ToString() && ftpServerWorkers[j].bRunning)
                             {
                                 mustCreateFtpServerWorker = false;
                                 break;

@@ -154,7 +154,7 @@ namespace ftpserv
 				}
 			lsn.Stop();
 			}
-			catch (Exception){} // lsn.Start(); -> can already being started if last close was improper and connection socket is not released by OS
+			catch (Exception){ bRunning = false; } // lsn.Start(); -> can already being started if last close was improper and connection socket is not released by OS
 		}
 	}
 }
