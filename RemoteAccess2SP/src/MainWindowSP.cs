@@ -249,7 +249,7 @@ namespace RemoteAccess2SP
                     // Maps the signal from 0..255 to a percentage. For example, 255 gives 100 and
                     // 77 gives 30; 30 is not above the threshold, so it gets the orange "low"
                     // line.
-                    int percent = (int)((float)Util.IpUtils.wifiSignal / 2.55);
+                    int percent = (int)(Util.IpUtils.wifiSignal / 2.55);
                     if (percent > 30)
                     {
                         allText.Append("<div style=\"background-color:green;color:white;\">"+httpserv.Languages.getText("signalstrength")+" " + percent + "%</div>");

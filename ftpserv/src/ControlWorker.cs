@@ -82,11 +82,7 @@ namespace ftpserv
 					throw new Exception("End of stream reached");
 			}
 		
-			byte[] data1 = memStrm.GetBuffer();
-			String reqStr = null;
-
-			reqStr = Encoding.UTF8.GetString(data1, 0, (int) (memStrm.Length));
-			return reqStr; 
+			return Encoding.UTF8.GetString(memStrm.GetBuffer(), 0, (int)memStrm.Length);
 		}
 
 		/// <summary>
@@ -367,7 +363,7 @@ namespace ftpserv
 						{
                             try
                             {
-                                if (!pasvWorker.t.Join((int)4000))
+                                if (!pasvWorker.t.Join(4000))
                                     throw new Exception();
 
                                 if (!pasvWorker.tcpClient.Client.Connected)
@@ -413,7 +409,7 @@ namespace ftpserv
                             Stream fs = null;
                             try
                             {
-                                pasvWorker.t.Join((int)4000);
+                                pasvWorker.t.Join(4000);
 							
                                 // check if REST was called
                                 int newpos = 0;
@@ -467,7 +463,7 @@ namespace ftpserv
                             Stream fs = null;
                             try
                             {
-                            pasvWorker.t.Join((int)4000);
+                            pasvWorker.t.Join(4000);
 
 							sendResponse(ns,150, "Opening data connection");
 
@@ -811,8 +807,7 @@ namespace ftpserv
         /// </summary>
 		public static string getDate (DateTime dt)
 		{	
-			string date = dt.ToString("MM-dd-yy hh:mmtt",System.Globalization.CultureInfo.InvariantCulture);
-			return date;
+			return dt.ToString("MM-dd-yy hh:mmtt",System.Globalization.CultureInfo.InvariantCulture);
 		}
 		
     }

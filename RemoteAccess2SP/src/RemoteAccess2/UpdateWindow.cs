@@ -45,7 +45,7 @@ namespace RemoteAccess2
             // 
             // UpdateWindow
             // 
-            this.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(241)))), ((int)(((byte)(247)))), ((int)(((byte)(250)))));
+            this.BackColor = System.Drawing.Color.FromArgb(241, 247, 250);
             this.ClientSize = new System.Drawing.Size(240, 266);
             this.Controls.Add(this.lbInfo);
             this.Menu = this.mainMenu;
